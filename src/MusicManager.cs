@@ -161,8 +161,8 @@ public class MusicManager : MonoBehaviour
             yield return new WaitForFixedUpdate();
         }
 
-        // This loop sets sound sources, not music, to the end volume.
-        foreach(AudioSource aud in m_soundList)
+        // Every music source ends at the end volume.
+        foreach(AudioSource aud in m_musicList)
         {
             if(aud != null)
             {
