@@ -87,6 +87,9 @@ public class LevelManager : MonoBehaviour
             go.SetActive(true);
         }
 
+        // The old level's delayed events are cancelled so they cannot fire in the next level.
+        StopAllCoroutines();
+
         if(GetLevelDataByLevel(m_currentLevel) != null)
         {
             GetLevelDataByLevel(m_currentLevel).UnloadAll();
@@ -119,7 +122,6 @@ public class LevelManager : MonoBehaviour
 
         foreach(DelayedEvents e in levelData.onDelayedEvents)
         {
-            // Delayed events are not cancelled on level change and can fire in the next level.
             StartCoroutine(DoAfterTime(e.m_delay, e.m_onEvent));
         }
 

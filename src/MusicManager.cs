@@ -100,6 +100,8 @@ public class MusicManager : MonoBehaviour
     public void StartPlayMusicAlone(int id, float volume)
     {
     	StopAllMusic();
+        // A running fade would override the new track's volume and stop it.
+        StopAllCoroutines();
         m_musicIdPlay = id;
     	m_musicList[id].Play();
         m_musicList[id].volume = volume * m_globalMusicVolume;
@@ -194,6 +196,7 @@ public class MusicManager : MonoBehaviour
     public void PlayWithVolume(int musicId, float startVolume, float endVolume, float transactionTime)
     {
         StopAllMusic();
+        StopAllCoroutines();
         StartCoroutine(PlayWithVolumeCoroutine(musicId, startVolume, endVolume, transactionTime));
     }
 

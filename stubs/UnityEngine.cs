@@ -184,6 +184,8 @@ namespace UnityEngine
             return c;
         }
 
+        public void StopAllCoroutines() => Host.routines.RemoveAll(c => c.owner == this);
+
         // Calls the script's method of that name, private ones too, as Unity does by name.
         internal void Call(string method, object arg = null)
         {

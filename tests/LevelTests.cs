@@ -42,6 +42,9 @@ public class LevelTests : SceneTest
             interstitials.Add(Count("interstitial"));
         }
         Assert.Equal(new[] { 0, 1, 1, 1, 2 }, interstitials);
+        // The attic's delayed event of load 6 is cancelled when load 7 leaves the attic.
+        Frames(5);
+        Assert.Single(events, e => e == "delayed");
     }
 
     [Fact]

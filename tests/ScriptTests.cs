@@ -57,6 +57,14 @@ public class ScriptTests : SceneTest
         Assert.False(music.m_musicList[0].isPlaying);
         Assert.Equal(0, music.m_musicList[0].volume);
         Assert.Equal(0.8f, music.m_soundList[0].volume);
+
+        music.StartPlayMusicAlone(0, 1);
+        music.StopAllMusicFrom1To0(2);
+        Frames(1, 0.5f);
+        music.StartPlayMusicAlone(1, 1);
+        Frames(4, 0.5f);
+        Assert.True(music.m_musicList[1].isPlaying);
+        Assert.Equal(0.8f, music.m_musicList[1].volume);
     }
 
     [Fact]
