@@ -60,8 +60,7 @@ public class LampsManager : MonoBehaviour {
 
         foreach(GameObject g in m_lamps)
         {
-           Light[] l = g.GetComponentsInChildren<Light>();
-           m_lampsLight.AddRange(l);
+           m_lampsLight.AddRange(g.GetComponentsInChildren<Light>());
         }
 
         enabled = true;

@@ -31,8 +31,7 @@ public class VibratorAdapter : MonoBehaviour
     {
         // Takes an int so inspector events can pass it. Values outside HapticTypes are not
         // checked.
-        HapticTypes ht = (HapticTypes)type;
-        MMVibrationManager.Haptic(ht);
+        MMVibrationManager.Haptic((HapticTypes)type);
     }
 
     /// <summary>
