@@ -101,7 +101,7 @@ namespace UnityEngine
             foreach (var b in Tree(true).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awoken && b.enabled).ToList())
             {
                 if (!value)
-                    Host.routines.RemoveAll(r => r.owner == b);
+                    b.StopAllCoroutines();
                 b.Call(value ? "OnEnable" : "OnDisable");
             }
         }
